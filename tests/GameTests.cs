@@ -128,6 +128,7 @@ public class GameTests
         bike.localEulerAngles = Vector3.zero;
         s.Run("release");
         Find<SpriteRenderer>().color = new Color32();
+        bike.localEulerAngles = new Vector3(0, 0, 180);
         s.Run("crash");
         Assert.Equal(new[] { 3, 250, 83, 1, 1 }, new[] { "RACES", "TSCORE", "ASCORE", "TGEMS", "TFLIPS" }.Select(PlayerPrefs.GetInt));
         Assert.True(Find<ParticleSystemManager>().DieParticleSystems[0].isPlaying);
