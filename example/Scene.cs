@@ -11,9 +11,9 @@ using UnityEngine.UI;
 /// </summary>
 public class Scene
 {
-    public const float FrameTime = 1 / 60f;
+    const float FrameTime = 1 / 60f;
     public readonly GameObject Bike;
-    public readonly GameObject[] Panels;
+    readonly GameObject[] Panels;
     readonly BoxCollider2D body, ground, enemy;
     readonly GameObject pad, sounds, music;
     readonly Text flipText;
@@ -156,7 +156,7 @@ public class Scene
         return wheel;
     }
 
-    public void Frame()
+    void Frame()
     {
         if (Time.timeScale > 0)
         {
