@@ -11,17 +11,13 @@ namespace UnityEngine
 {
     public class Object
     {
-        /// <summary>Takes a GameObject out of the scene, or a component off its GameObject, at once.</summary>
+        /// <summary>Takes a GameObject out of the scene at once.</summary>
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go)
             {
                 go.SetActive(false);
                 GameObject.scene.Remove(go);
-            }
-            else if (obj is Component c)
-            {
-                c.gameObject.components.Remove(c);
             }
         }
 
@@ -145,7 +141,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers)
         {
             Vector3 e = localEulerAngles + eulers;
-            localEulerAngles = new Vector3((e.x % 360 + 360) % 360, (e.y % 360 + 360) % 360, (e.z % 360 + 360) % 360);
+            localEulerAngles = new Vector3(e.x, e.y, (e.z % 360 + 360) % 360);
         }
 
         public Vector3 TransformDirection(Vector3 direction)
