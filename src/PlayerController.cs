@@ -258,13 +258,12 @@ public class PlayerController : MonoBehaviour
             }
 
             int flipCount = flipsMadeThisRace;
-            // With y zeroed, dirRight lies on the x axis, so the angle is 0 or 180 and the cross
-            // product's y stays 0. Each frame the bike's right side changes direction adds 180, so
-            // two changes make 360, one flip.
+            // The bike turns in the x-y plane: each frame adds the angle its right side turned,
+            // negative when the cross product's z is, so 360 one way makes one flip.
             Vector3 dirRight = transform.TransformDirection(Vector3.right);
-            dirRight.y = 0;
+            dirRight.z = 0;
             float dot = Vector3.Angle(lastPoint, dirRight);
-            if (Vector3.Cross(lastPoint, dirRight).y < 0)
+            if (Vector3.Cross(lastPoint, dirRight).z < 0)
             {
                 dot *= -1;
             }
@@ -397,6 +396,7 @@ public class PlayerController : MonoBehaviour
         gemsCollectedThisRace = 0;
         flipsMadeThisRace = 0;
         totalRotation = 0;
+        lastPoint = Vector3.zero;
         PSM.PlayDieParticleSystems();
         // Leaving GAME stops the input and flip-count branch in Update and the in-game text
         // refresh in TextManager.

@@ -24,6 +24,18 @@ public class GameTests
         return scene;
     }
 
+    // One released frame at each z angle, as the bike turns; returns the last screen.
+    static string Turn(Scene scene, params float[] angles)
+    {
+        string screen = null;
+        foreach (float z in angles)
+        {
+            scene.Bike.transform.localEulerAngles = new Vector3(0, 0, z);
+            screen = scene.Run("release");
+        }
+        return screen;
+    }
+
     static T Find<T>() => Object.FindObjectsOfType<T>(true).First();
 
     static string Label(string name) => Object.FindObjectsOfType<Text>(true).First(t => t.gameObject.name == name).text;
@@ -100,13 +112,16 @@ public class GameTests
     [Fact]
     public void FullTurn_CountsAFlipWithItsSoundAndBumpsTheCounter()
     {
-        Scene s = Start("click GameController Play", "air");
+        Scene s = Start("click GameController Play", "release");
+        Transform bike = s.Bike.transform;
+        Assert.Contains("flips 0", Turn(s, 60, 120, 60, 0));
+        s.Run("air");
         for (int i = 0; i < 90 && Label("T_FlipText") == "0"; i++)
         {
             s.Run("press");
         }
         Text counter = Find<PlayerController>().T_FlipText;
-        Assert.Equal("1", counter.text);
+        Assert.Equal(("1", 0f), (counter.text, bike.localEulerAngles.z));
         Assert.True(Find<SoundsManager>().Flip.isPlaying);
         Assert.Equal(110, counter.fontSize);
         s.Run("release 9");
@@ -123,12 +138,8 @@ public class GameTests
         Scene s = Start("click GameController Play", "gem", "release");
         Transform bike = s.Bike.transform;
         bike.position += Vector3.right * 50;
-        bike.localEulerAngles = new Vector3(0, 0, 180);
-        s.Run("release");
-        bike.localEulerAngles = Vector3.zero;
-        s.Run("release");
         Find<SpriteRenderer>().color = new Color32();
-        bike.localEulerAngles = new Vector3(0, 0, 180);
+        Turn(s, 120, 240, 0, 120, 240);
         s.Run("crash");
         Assert.Equal(new[] { 3, 250, 83, 1, 1 }, new[] { "RACES", "TSCORE", "ASCORE", "TGEMS", "TFLIPS" }.Select(PlayerPrefs.GetInt));
         Assert.True(Find<ParticleSystemManager>().DieParticleSystems[0].isPlaying);
@@ -144,6 +155,8 @@ public class GameTests
         Assert.Contains((c.r, c.g, c.b), new[] { (0, 23, 255), (255, 0, 0), (251, 0, 255), (0, 255, 213), (101, 255, 0) });
         Assert.Contains("| MenuPanel |", s.Run("click CommitPanel Commit"));
         Assert.True(CommitPanel.HasCommit);
+        s.Run("click GameController Play");
+        Assert.Contains("flips 0", Turn(s, 0, 120, 240, 300));
     }
 
     [Fact]
