@@ -259,7 +259,7 @@ public class PlayerController : MonoBehaviour
 
             int flipCount = flipsMadeThisRace;
             // The bike turns in the x-y plane: each frame adds the angle its right side turned,
-            // negative when the cross product's z is, so 360 one way makes one flip.
+            // negative when the cross product's z is below 0, so 360 one way makes one flip.
             Vector3 dirRight = transform.TransformDirection(Vector3.right);
             dirRight.z = 0;
             float dot = Vector3.Angle(lastPoint, dirRight);
