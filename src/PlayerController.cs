@@ -156,8 +156,6 @@ public class PlayerController : MonoBehaviour
     {
         if (GameController.gameState == GameController.GameState.TUTORIAL)
         {
-            Vector3 vec = transform.position;
-
             // Set every frame: gravity scale 12 on the front wheel while grounded, 3 in the air.
             if (groundedWheels > 0)
             {
@@ -229,8 +227,6 @@ public class PlayerController : MonoBehaviour
             else
            if (Input.GetMouseButton(0))
             {
-                Vector3 vec = transform.position;
-
                 if (groundedWheels > 0)
                 {
                     Throttle();
@@ -262,12 +258,12 @@ public class PlayerController : MonoBehaviour
             // negative when the cross product's z is below 0, so 360 one way makes one flip.
             Vector3 dirRight = transform.TransformDirection(Vector3.right);
             dirRight.z = 0;
-            float dot = Vector3.Angle(lastPoint, dirRight);
+            float angle = Vector3.Angle(lastPoint, dirRight);
             if (Vector3.Cross(lastPoint, dirRight).z < 0)
             {
-                dot *= -1;
+                angle *= -1;
             }
-            totalRotation += dot;
+            totalRotation += angle;
             lastPoint = dirRight;
             flipsMadeThisRace = (int)totalRotation / 360;
             // The sound and the text bump happen only on frames where the whole-flip count
@@ -323,8 +319,7 @@ public class PlayerController : MonoBehaviour
         if (Input.GetMouseButton(0))
         {
             t += 0.043f;
-            float lerPS = Mathf.Lerp(0, -Speed, t);
-            jointMotor.motorSpeed = -lerPS;
+            jointMotor.motorSpeed = Mathf.Lerp(0, Speed, t);
         }
 
 
@@ -465,7 +460,7 @@ public class PlayerController : MonoBehaviour
         isDead = false;
         RCS.BeddelLounDialLbackground();
         SNM.PlayBackToMenuSound();
-        T_FlipText.text = $"{0}";
+        T_FlipText.text = "0";
         if (!CommitPanel.HasCommit)
         {
             SceneManager.mInstance.Open(SceneManager.mSceneNameEnum.CommitPanel);
