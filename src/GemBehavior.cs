@@ -19,7 +19,7 @@ public class GemBehavior : MonoBehaviour
         GemParticles.Play();
         SNM.PlayGemSound();
         GameController.GEMS++;
-        PlayerPrefsManager.StaticMethed_SaveGems(GameController.GEMS);
+        PlayerPrefsManager.StaticMethod_SaveGems(GameController.GEMS);
         gameObject.SetActive(false);
     }
 }

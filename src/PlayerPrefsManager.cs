@@ -127,7 +127,7 @@ public class PlayerPrefsManager : MonoBehaviour
         PlayerPrefs.SetInt(gems, g);
     }
 
-    public static void StaticMethed_SaveGems(int g)
+    public static void StaticMethod_SaveGems(int g)
     {
         PlayerPrefs.SetInt(StaticString_gems, g);
     }
@@ -138,7 +138,7 @@ public class PlayerPrefsManager : MonoBehaviour
     }
     #endregion
 
-    #region BIkes & Themes
+    #region Bikes & Themes
     /// <summary>
     /// Per-item keys join the prefix and the index, so bike 3 is "BIKEPURCHASED3". A value of 1
     /// means bought, and an unsaved key reads as 0.
@@ -169,7 +169,7 @@ public class PlayerPrefsManager : MonoBehaviour
         PlayerPrefs.SetInt(themePurchased + themeIndex, 1);
     }
 
-    public static void Static_MethedSaveThemePurchased(int themeIndex)
+    public static void StaticMethod_SaveThemePurchased(int themeIndex)
     {
 
         PlayerPrefs.SetInt(StaticString_themePurchased + themeIndex, 1);

@@ -270,8 +270,8 @@ public class GameTests
         PlayerPrefsManager ppm = Find<PlayerPrefsManager>();
         Assert.Equal(0, ppm.LoadBikePurchased(3));
         PlayerPrefsManager.StaticMethod_SaveBikePurchased(3);
-        PlayerPrefsManager.Static_MethedSaveThemePurchased(2);
-        PlayerPrefsManager.StaticMethed_SaveGems(9);
+        PlayerPrefsManager.StaticMethod_SaveThemePurchased(2);
+        PlayerPrefsManager.StaticMethod_SaveGems(9);
         Assert.Equal(1, PlayerPrefs.GetInt("BIKEPURCHASED3"));
         Assert.Equal((1, 1, 9), (ppm.LoadBikePurchased(3), ppm.LoadThemePurchased(2), ppm.LoadGems()));
     }
