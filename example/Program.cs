@@ -1,4 +1,4 @@
-// The start: builds the scene and plays the commands typed on standard input, one a line.
+// Builds the scene and plays the commands typed on standard input, one a line.
 Scene scene = new Scene();
 System.Console.WriteLine(scene.Screen());
 string line;
